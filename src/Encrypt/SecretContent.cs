@@ -1,0 +1,10 @@
+namespace CommonLoggerSDK.Encrypt
+{
+  public static class SecretContent
+  {
+    public static string EncryptData(string contentToEncrypt)
+    {
+      return CommonLoggerAes.Encrypt(contentToEncrypt);
+    }
+  }
+}
