@@ -20,15 +20,14 @@ namespace CommonLoggerSDK.Core
         private readonly object _logLock = new object();
         private LogLevel _minLogLevel;
         /// <summary>
-        /// The level string is parsed twice. The filter uses the case-sensitive lookup, which falls
-        /// back to Debug. GetCurrentLogLevel reports the result of Enum.Parse, which throws on
-        /// unknown or null text. So "warn" filters at Debug but reports Warn.
+        /// The filter and GetCurrentLogLevel both take the level from Enum.Parse, which ignores case
+        /// and throws on unknown or null text.
         /// </summary>
         public EtwLogger(IEventLogger eventLogger, Entities.ConfigNodes.EtwTarget etwTarget, string minLevel, bool logEnabled)
         {
             _logger = eventLogger;
             _etwTarget = etwTarget;
-            _eTWMinLevel = LogLevelUtil.GetLoggingLevelFromString(minLevel);
+            _eTWMinLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
             _logEnabled = logEnabled;
             _minLogLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
         }
@@ -71,7 +70,7 @@ namespace CommonLoggerSDK.Core
         public void ReloadConfiguration(Entities.ConfigNodes.EtwTarget etwTarget, string minLevel, bool logEnabled)
         {
             _etwTarget = etwTarget;
-            _eTWMinLevel = LogLevelUtil.GetLoggingLevelFromString(minLevel);
+            _eTWMinLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
             _logEnabled = logEnabled;
             _minLogLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
         }

@@ -44,6 +44,19 @@ namespace CommonLoggerSDK.Tests
         }
 
         [Fact]
+        public async Task MinLevelInLowerCase_FiltersAsItsLevel()
+        {
+            string[] lines = await LogAndSave("warn", true, logger =>
+            {
+                Assert.Equal(LogLevel.Warn, logger.GetCurrentLogLevel());
+                logger.Info("dropped");
+                logger.Warn("written");
+            });
+
+            Assert.EndsWith(" Warning written", Assert.Single(lines));
+        }
+
+        [Fact]
         public async Task DisabledLog_WritesNothing()
         {
             string[] lines = await LogAndSave("Debug", false, logger => logger.Error("not written"));
