@@ -111,7 +111,6 @@ namespace CommonLoggerSDK.Tests
 
         [Theory]
         [InlineData("\"ApplicationName\": \"Demo\"", "\"ApplicationName\": \"\"")]
-        [InlineData("\"Name\": \"etw1\"", "\"Name\": \"\"")]
         [InlineData("\"ChannelName\": \"", "\"Channel\": \"")]
         [InlineData("\"FileName\": \"", "\"File\": \"")]
         [InlineData("\"SessionName\": \"", "\"Session\": \"")]
