@@ -43,7 +43,7 @@ namespace CommonLoggerSDK
         if (!foundDirectory)
           throw new FileNotFoundException("Log folder not found.");
 
-        string logsZipFileName = $"{LOG_ZIP_NAME}_{DateTime.Now.ToString("yyyy-MM-dd hh-mm-ss")}.zip";
+        string logsZipFileName = $"{LOG_ZIP_NAME}_{DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")}.zip";
         string logsZipFile = Path.Combine(destinationPath, logsZipFileName);
 
         if (File.Exists(logsZipFile))
@@ -66,9 +66,9 @@ namespace CommonLoggerSDK
       {
         string fileName = string.Empty;
         if (target is FileTarget fileTarget)
-          fileName = fileTarget.FileName.Substring(0, fileTarget.FileName.Replace("/", "\\").LastIndexOf("\\"));
+          fileName = fileTarget.FileName.Substring(0, Math.Max(0, fileTarget.FileName.Replace("/", "\\").LastIndexOf("\\")));
         else if (target is EtwTarget etwTarget)
-          fileName = etwTarget.FileName.Substring(0, etwTarget.FileName.Replace("/", "\\").LastIndexOf("\\"));
+          fileName = etwTarget.FileName.Substring(0, Math.Max(0, etwTarget.FileName.Replace("/", "\\").LastIndexOf("\\")));
 
         if (!logFolderList.Contains(fileName) && string.IsNullOrEmpty(fileName) == false)
           logFolderList.Add(fileName);
@@ -79,10 +79,11 @@ namespace CommonLoggerSDK
         config.Variables.ForEach(variable =>
         {
           logFolderList[i] = logFolderList[i]
-          .Replace("${var:" + variable.Name + "}", variable.Value)
-          .Replace(USERNAME_VARIABLE, LocalUser.GetName())
-          .Replace(ROOTDRIVE_VARIABLE, LocalUser.GetRootDrive());
+          .Replace("${var:" + variable.Name + "}", variable.Value);
         });
+        logFolderList[i] = logFolderList[i]
+        .Replace(USERNAME_VARIABLE, LocalUser.GetName())
+        .Replace(ROOTDRIVE_VARIABLE, LocalUser.GetRootDrive());
       }
 
       return logFolderList;

@@ -40,6 +40,7 @@ namespace CommonLoggerSDK.Service
           etwTarget.FileName = etwTarget.FileName.Replace(character.Key, character.Value);
         }
       }
+      etwTarget.FileName = etwTarget.FileName.Replace(USER_NAME, LocalUser.GetName()).Replace(ROOT_DRIVE, LocalUser.GetRootDrive());
 
       return etwTarget.FileName;
     }

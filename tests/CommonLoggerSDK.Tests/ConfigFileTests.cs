@@ -1,10 +1,12 @@
 using CommonLoggerSDK.Core;
 using CommonLoggerSDK.Entities.ConfigNodes;
 using CommonLoggerSDK.Serializers;
+using CommonLoggerSDK.Service;
 using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Xunit;
 
@@ -40,7 +42,7 @@ namespace CommonLoggerSDK.Tests
             string folder = TestConfig.NewFolder();
             string config = Path.Combine(folder, "logger.xml");
             File.WriteAllText(config, TestConfig.Xml(Path.Combine(folder, "etw")).Replace("<targets>",
-                $"<targets><target xsi:type=\"File\" name=\"file1\" fileName=\"{folder}/files/app.log\" />"));
+                $"<targets><target xsi:type=\"File\" name=\"file1\" fileName=\"{folder}/files/app.log\" /><target xsi:type=\"File\" name=\"file2\" fileName=\"app.log\" />"));
             Directory.CreateDirectory(Path.Combine(folder, "files"));
             Directory.CreateDirectory(Path.Combine(folder, "etw"));
             File.WriteAllText(Path.Combine(folder, "files", "file.log"), "file target");
@@ -55,6 +57,28 @@ namespace CommonLoggerSDK.Tests
             {
                 Assert.Equal(new[] { "etw/app.log", "files/file.log" },
                     archive.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal).ToArray());
+            }
+        }
+
+        [Fact]
+        public async Task LogExtractor_FindsTheFolderOfAFileNameWithUserNameAndNoVariables()
+        {
+            string folder = TestConfig.NewFolder();
+            string config = Path.Combine(folder, "logger.xml");
+            File.WriteAllText(config, TestConfig.Xml("none").Replace("<variable name=\"logDir\" value=\"none\" />", "")
+                .Replace("${var:logDir}", folder + "/${var:username}"));
+            var manager = new EtwLoggerManager(config);
+            manager.Initialize();
+            ICommonLogger logger = manager.GetCommonLogger("Main");
+            logger.Info("resolved");
+            await logger.SaveToFile();
+            string destination = TestConfig.NewFolder();
+
+            new LogExtractor(config).ExtractLogs(destination);
+
+            using (ZipArchive archive = ZipFile.OpenRead(Assert.Single(Directory.GetFiles(destination, "Logs_*.zip"))))
+            {
+                Assert.Equal(Environment.UserName + "/app.log", Assert.Single(archive.Entries).FullName);
             }
         }
 
