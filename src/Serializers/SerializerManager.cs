@@ -46,7 +46,7 @@ namespace CommonLoggerSDK.Serializers
         string text = File.ReadAllText(filePath);
         return serializer.Deserialize<T>(text);
       }
-      catch (IOException)
+      catch (IOException) when (retry < MAX_RETRY_COUNT)
       {
         Thread.Sleep(retry * 2);
         return DeserializeWithRetry<T>(++retry);
