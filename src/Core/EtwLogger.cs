@@ -15,7 +15,7 @@ namespace CommonLoggerSDK.Core
         private IEventLogger _logger;
         private bool _isInitialized;
         private Entities.ConfigNodes.EtwTarget _etwTarget{ get; set; }
-        private LogLevel _eTWMinLevel{ get; set; }
+        private LogLevel _etwMinLevel{ get; set; }
         private bool _logEnabled{ get; set; }
         private readonly object _logLock = new object();
         private LogLevel _minLogLevel;
@@ -27,7 +27,7 @@ namespace CommonLoggerSDK.Core
         {
             _logger = eventLogger;
             _etwTarget = etwTarget;
-            _eTWMinLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
+            _etwMinLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
             _logEnabled = logEnabled;
             _minLogLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
         }
@@ -43,7 +43,7 @@ namespace CommonLoggerSDK.Core
             }
             if (!_isInitialized)
             {
-                Start(_etwTarget, _eTWMinLevel);
+                Start(_etwTarget, _etwMinLevel);
                 _isInitialized = true;
             }
         }
@@ -70,7 +70,7 @@ namespace CommonLoggerSDK.Core
         public void ReloadConfiguration(Entities.ConfigNodes.EtwTarget etwTarget, string minLevel, bool logEnabled)
         {
             _etwTarget = etwTarget;
-            _eTWMinLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
+            _etwMinLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
             _logEnabled = logEnabled;
             _minLogLevel = (LogLevel)Enum.Parse(typeof(LogLevel), minLevel, true);
         }
@@ -106,7 +106,7 @@ namespace CommonLoggerSDK.Core
         /// The check, the first-use start and the write all run under one lock, so concurrent first
         /// writes start the event logger once.
         /// </summary>
-        private void WriteMessage(LogLevel minLevel, string message)
+        private void WriteMessage(LogLevel level, string message)
         {
             if (_logEnabled)
             {
@@ -116,9 +116,9 @@ namespace CommonLoggerSDK.Core
                     {
                         Initialize();
                     }
-                    if (isLevelWriteble(minLevel))
+                    if (IsLevelWritable(level))
                     {
-                        _logger?.Write(message, minLevel);
+                        _logger?.Write(message, level);
                     }
                 }
             }
@@ -127,9 +127,9 @@ namespace CommonLoggerSDK.Core
         /// Relies on LogLevel values rising with severity. A message at the minimum level is
         /// written.
         /// </summary>
-        private bool isLevelWriteble(LogLevel level)
+        private bool IsLevelWritable(LogLevel level)
         {
-            if (level < _eTWMinLevel)
+            if (level < _etwMinLevel)
             {
                 return false;
             }
