@@ -64,14 +64,14 @@ namespace CommonLoggerSDK
       List<string> logFolderList = new List<string>();
       config.Targets.ForEach(target =>
       {
-        string fileName = string.Empty;
+        string logFolder = string.Empty;
         if (target is FileTarget fileTarget)
-          fileName = fileTarget.FileName.Substring(0, Math.Max(0, fileTarget.FileName.Replace("/", "\\").LastIndexOf("\\")));
+          logFolder = fileTarget.FileName.Substring(0, Math.Max(0, fileTarget.FileName.Replace("/", "\\").LastIndexOf("\\")));
         else if (target is EtwTarget etwTarget)
-          fileName = etwTarget.FileName.Substring(0, Math.Max(0, etwTarget.FileName.Replace("/", "\\").LastIndexOf("\\")));
+          logFolder = etwTarget.FileName.Substring(0, Math.Max(0, etwTarget.FileName.Replace("/", "\\").LastIndexOf("\\")));
 
-        if (!logFolderList.Contains(fileName) && string.IsNullOrEmpty(fileName) == false)
-          logFolderList.Add(fileName);
+        if (!logFolderList.Contains(logFolder) && string.IsNullOrEmpty(logFolder) == false)
+          logFolderList.Add(logFolder);
       });
 
       for (int i = 0; i < logFolderList.Count; i++)

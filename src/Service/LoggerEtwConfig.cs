@@ -35,9 +35,9 @@ namespace CommonLoggerSDK.Service
     {
       if (variableInfo.Any())
       {
-        foreach (var character in variableInfo)
+        foreach (var variable in variableInfo)
         {
-          etwTarget.FileName = etwTarget.FileName.Replace(character.Key, character.Value);
+          etwTarget.FileName = etwTarget.FileName.Replace(variable.Key, variable.Value);
         }
       }
       etwTarget.FileName = etwTarget.FileName.Replace(USER_NAME, LocalUser.GetName()).Replace(ROOT_DRIVE, LocalUser.GetRootDrive());
