@@ -5,7 +5,7 @@ namespace CommonLoggerSDK.Service
 {
   public static class LocalUser
   {
-    private const string _username = "UserName";
+    private const string USERNAME_ENVIRONMENT_VARIABLE = "UserName";
 
     public static string GetName()
     {
@@ -15,8 +15,8 @@ namespace CommonLoggerSDK.Service
       {
         result = Environment.UserName;
 
-        if (result.IndexOf("Windows User", StringComparison.InvariantCultureIgnoreCase) > -1 && Environment.GetEnvironmentVariable(_username) != null)
-          result = Environment.GetEnvironmentVariable(_username);
+        if (result.IndexOf("Windows User", StringComparison.InvariantCultureIgnoreCase) > -1 && Environment.GetEnvironmentVariable(USERNAME_ENVIRONMENT_VARIABLE) != null)
+          result = Environment.GetEnvironmentVariable(USERNAME_ENVIRONMENT_VARIABLE);
 
         if (result.Contains(@"\"))
         {
