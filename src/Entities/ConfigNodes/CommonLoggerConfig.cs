@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace CommonLoggerSDK.Entities.ConfigNodes
 {
   /// <summary>
-  /// Node element <common-loggger>
+  /// Node element <common-logger>
   /// </summary>
   [XmlRoot("common-logger")]
   public class CommonLoggerConfig

@@ -95,7 +95,7 @@ namespace CommonLoggerSDK.Entities.ConfigNodes
     {
       writer.WriteAttributeString("name", Name);
       if (string.IsNullOrEmpty(MinLevel) == false)
-        writer.WriteAttributeString("minlevel", MinLevel.ToString());
+        writer.WriteAttributeString("minlevel", MinLevel);
       writer.WriteAttributeString("writeTo", WriteTo);
     }
   }
